@@ -97,8 +97,8 @@ public class ShuffleBag
 	
 	
 	/// <summary>
-	/// Like Next, but it also deletes the drawn item from the list. Because the cursor is not
-	/// adjusted for the shorter list, the cursor and the count can drift apart.
+	/// Like Next, but it also deletes the drawn item from the list, keeping the cursor in step with
+	/// the shorter list.
 	/// </summary>
 	public int Remove()
 	{
@@ -108,9 +108,11 @@ public class ShuffleBag
 		//预开场的时候执行一次洗牌
 		if (m_Cursor < 1)
 		{
-			m_Cursor = m_Data.Count - 1;
+			m_Cursor = m_Data.Count - 2;
 			ShuffleList();
-			return m_Data[0];
+			int first = m_Data[0];
+			m_Data.RemoveAt(0);
+			return first;
 		}
 		
 		int idx = m_Gen.Next(m_Cursor + 1);
