@@ -26,6 +26,11 @@ public class Host
 
 	public bool quit => Application.isQuitting;
 
+	/// <summary>
+	/// The app ends, and keeps what it saved for the next start.
+	/// </summary>
+	public void Stop () => Engine.Stop();
+
 	public void Frames (int n)
 	{
 		for (int i = 0; i < n && !quit; i++)
@@ -254,6 +259,7 @@ public static class Program
 			Console.WriteLine("> " + line);
 			host.Run(line);
 		}
+		host.Stop();
 		return 0;
 	}
 }

@@ -63,6 +63,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>
+		/// The app ends: PlayerPrefs are written, as the engine does on quit.
+		/// </summary>
+		public static void Stop () => PlayerPrefs.Save();
+
+		/// <summary>
 		/// Keeps a built object out of the scene: a prefab gets no messages, only its copies do.
 		/// </summary>
 		public static void MakePrefab (GameObject root) => root.isPrefab = true;
