@@ -165,6 +165,7 @@ public class LevelTests
 		}
 		Assert.Equal(1, ThemeManager.Instance.themeId);
 		Assert.True(h.Shown("SkySand"));
+		Assert.True(h.Shown("Sand"));
 		Assert.False(h.Shown("SkyIce"));
 		Assert.Equal(-20f, GameObject.Find("Clouds0").transform.position.x);
 	}
