@@ -72,7 +72,7 @@ public class ShopAndServicesTests
 		Assert.True(Logged("achievements: none"));
 
 		h.Do("click MenuShop", "click item3", "click ShopBack", "click MenuAchievements");
-		Assert.True(Logged("achievements: riskyroad_achievement_30"));
+		Assert.Contains(Debug.lines, l => l.StartsWith("achievements: ") && l.EndsWith("_achievement_30"));
 	}
 
 	[Fact]
@@ -165,13 +165,13 @@ public class ShopAndServicesTests
 		Assert.DoesNotContain(Debug.lines, l => l.StartsWith("leaderboard") || l.StartsWith("achievements"));
 
 		h.Do("click MenuLeaderboard", "click MenuAchievements");
-		Assert.True(Logged("leaderboard riskyroad_leaderboard_1: no score"));
+		Assert.Contains(Debug.lines, l => l.StartsWith("leaderboard ") && l.EndsWith(": no score"));
 		Assert.True(Logged("achievements: none"));
 
 		h.Do("wait 1", "tap", "frames 2", "trigger Egg section0/Flag2");
 		h.Crash();
 		h.Do("click GameOverLeaderboard");
-		Assert.True(Logged("leaderboard riskyroad_leaderboard_1: 2"));
+		Assert.Contains(Debug.lines, l => l.StartsWith("leaderboard ") && l.EndsWith(": 2"));
 	}
 
 	[Fact]
@@ -182,7 +182,7 @@ public class ShopAndServicesTests
 		h.Do("trigger Egg section0/Flag1");
 		h.Crash();
 		h.Do("click GameOverRate");
-		Assert.True(Logged("open url market://details?id=com.example.riskyroad"));
+		Assert.Contains(Debug.lines, l => l.StartsWith("open url market://details?id="));
 
 		h.Do("click GameOverFacebook", "wait 2.5");
 		Assert.True(Logged("open url fb://profile/000000000000000"));

@@ -85,8 +85,6 @@ namespace UnityEngine
 		public Material (string name) { this.name = name; }
 
 		public void SetColor (string propertyName, Color value) => colors[propertyName] = value;
-
-		public Color GetColor (string propertyName) => colors.TryGetValue(propertyName, out Color c) ? c : default;
 	}
 
 	public class Texture : Object

@@ -17,11 +17,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T> (T original) where T : Object => (T)Engine.Copy(original);
 
-		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T copy = (T)Engine.Copy(original, position, rotation);
-			return copy;
-		}
+		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Copy(original, position, rotation);
 
 		public static void Destroy (Object obj) => Engine.Destroy(obj);
 

@@ -7,10 +7,7 @@ namespace UnityEngine
 {
 	public enum ForceMode2D { Force, Impulse }
 
-	public struct LayerMask
-	{
-		public int value;
-	}
+	public struct LayerMask { }
 
 	public class Rigidbody2D : Component
 	{
