@@ -139,7 +139,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Sends a message with no argument to every behaviour in the scene, as the engine does for
+		/// Sends a message to every awake behaviour on an active object, as the engine does for
 		/// OnApplicationPause.
 		/// </summary>
 		public static void SendToAll (string message, object value)
