@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -162,7 +161,8 @@ public class Host
 				case "screen": Console.Write(Screen()); return true;
 				case "quit": Application.Quit(); return true;
 				case "move":
-					Find(w[1]).transform.position = new Vector3(F(2), F(3), Find(w[1]).transform.position.z);
+					Transform moved = Find(w[1]).transform;
+					moved.position = new Vector3(F(2), F(3), moved.position.z);
 					return true;
 				case "trigger": Engine.Trigger(Find(w[1]), Find(w[2])); return true;
 				case "collide": Engine.Collide(Find(w[1]), Find(w[2]), F(3)); return true;

@@ -52,7 +52,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Debug.lines.Clear();
-			Application.quitRequested = false;
+			Application.isQuitting = false;
 			Application.persistentDataPath = persistentDataPath;
 			PlayerPrefs.Load();
 			RenderTexture.active = null;

@@ -98,8 +98,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		internal static bool quitRequested;
-
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static string persistentDataPath = ".";
 		public static int targetFrameRate;
@@ -110,14 +108,14 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage =>
 			CultureInfo.CurrentCulture.TwoLetterISOLanguageName == "fr" ? SystemLanguage.French : SystemLanguage.English;
 
-		public static bool isQuitting => quitRequested;
+		public static bool isQuitting { get; internal set; }
 
 		public static void OpenURL (string url) => Debug.Log("open url " + url);
 
 		public static void Quit ()
 		{
 			Debug.Log("quit");
-			quitRequested = true;
+			isQuitting = true;
 		}
 	}
 
