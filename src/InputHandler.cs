@@ -36,6 +36,7 @@ public class InputHandler : MonoBehaviour
     {
         if (GameLogic.Instance.state == GameLogic.STATE.HeroSelection)
         {
+            currentUIGO = null;
             return;
         }
         

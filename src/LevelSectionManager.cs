@@ -115,9 +115,10 @@ public class LevelSectionManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Walks the shuffled list from the end towards index 1. When the cursor reaches 1 or below,
-    /// the list is reshuffled and index 0 is returned. Example with 4 IDs: cursor set to 3, return
-    /// [0]; then [2], [1]; then reshuffle. Returns -1 when the list is empty.
+    /// Walks the shuffled list from the end towards index 1. When the cursor drops below 1, the
+    /// list is reshuffled, the cursor set to its end and index 0 is returned. Example with 4 IDs:
+    /// cursor set to 3, return [0]; then [3], [2], [1]; then reshuffle. Returns -1 when the list
+    /// is empty.
     /// </summary>
     public int GetNextSectionID()
     {
@@ -133,9 +134,7 @@ public class LevelSectionManager : MonoBehaviour
                 return randomSectionIDList[0];
             }
             
-            randomCursor--;
-
-            return randomSectionIDList[randomCursor];
+            return randomSectionIDList[randomCursor--];
 
         }
 

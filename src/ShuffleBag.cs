@@ -69,8 +69,8 @@ public class ShuffleBag
 
 	/// <summary>
 	/// Draws without repeats by swapping each picked item past the cursor. Returns -1 when the bag
-	/// is empty. When the cursor drops below 1, it reshuffles, resets and returns element 0. For
-	/// example, with 3 items the first call reshuffles and sets the cursor to 2.
+	/// is empty. When every item has been drawn, it reshuffles, resets and draws from all of them.
+	/// For example, with 3 items the first call reshuffles and sets the cursor to 2.
 	/// </summary>
 	public int Next()
 	{
@@ -78,11 +78,10 @@ public class ShuffleBag
 	        return -1;
 
 		//预开场的时候执行一次洗牌
-		if (m_Cursor < 1)
+		if (m_Cursor < 0)
 		{
 			m_Cursor = m_Data.Count - 1;
 			ShuffleList();
-			return m_Data[0];
 		}
 
 	    int idx = m_Gen.Next(m_Cursor + 1);

@@ -86,4 +86,18 @@ public class EffectsTests
 		Assert.Equal(7, bag.Next());
 		Assert.Equal(7, bag.Next());
 	}
+
+	[Fact]
+	public void ShuffleBagNextDrawsEachItemOnceARound ()
+	{
+		ShuffleBag bag = new ShuffleBag();
+		for (int i = 1; i <= 4; i++)
+		{
+			bag.Add(i);
+		}
+		for (int round = 0; round < 5; round++)
+		{
+			Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { bag.Next(), bag.Next(), bag.Next(), bag.Next() }.OrderBy(i => i));
+		}
+	}
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Play;
@@ -27,6 +28,13 @@ public class LevelTests
 			Assert.Equal((inGame[0].triggerScores[0].scoreNumber + 2 * i).ToString(), inGame[i].triggerScores[0].labelCheckpointNumber.text);
 		}
 		Assert.Contains(" sections 0@-10 ", h.Screen());
+	}
+
+	[Fact]
+	public void TheThreeSectionsOfAFreshStartHoldThreeDifferentIds ()
+	{
+		Menu();
+		Assert.Equal(3, LevelSectionManager.Instance.sectionsInGame.Select(s => s.sectionID).Distinct().Count());
 	}
 
 	/// <summary>

@@ -48,6 +48,14 @@ public class RunTests
 	}
 
 	[Fact]
+	public void TheFirstTapAfterComingBackFromTheShopStartsTheGame ()
+	{
+		Host h = Menu();
+		h.Do("click MenuShop", "click ShopBack", "wait 1", "tap");
+		Assert.Equal(GameLogic.STATE.GameRunning, GameLogic.Instance.state);
+	}
+
+	[Fact]
 	public void HoldingDrivesTheGroundedWheelsAndRaisesTheEnginePitchThenTheTutorialMovesOn ()
 	{
 		Host h = Running();
