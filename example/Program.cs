@@ -76,8 +76,8 @@ public class Host
 	/// </summary>
 	public GameObject PointerDown (string name)
 	{
-		GameObject go = Find(name);
-		if (go == null || !go.activeInHierarchy)
+		GameObject go = Get(name);
+		if (!go.activeInHierarchy)
 		{
 			Debug.Log(name + " is not on screen");
 			return null;
@@ -135,6 +135,45 @@ public class Host
 		return GameObject.Find(name);
 	}
 
+	GameObject Get (string name) => Find(name) ?? throw new ArgumentException("no object " + name);
+
+	/// <summary>
+	/// One line for an object: active or not, world position, z rotation, scale, and what its
+	/// body, constant force, particles, sound and camera hold.
+	/// </summary>
+	public string Show (string name)
+	{
+		GameObject go = Get(name);
+		Transform t = go.transform;
+		string F (float v) => v.ToString("0.##", CultureInfo.InvariantCulture);
+		StringBuilder s = new StringBuilder(go.name).Append(go.activeInHierarchy ? " active" : " inactive")
+			.Append(" | position ").Append(t.position.ToString())
+			.Append(" | rotation ").Append(F(t.rotation.eulerAngles.z))
+			.Append(" | scale ").Append(t.lossyScale.ToString());
+		if (go.GetComponent<Rigidbody2D>() is Rigidbody2D body)
+		{
+			s.Append(" | velocity ").Append(body.velocity.ToString()).Append(" angular ").Append(F(body.angularVelocity))
+				.Append(" mass ").Append(F(body.mass)).Append(body.isKinematic ? " kinematic" : "");
+		}
+		if (go.GetComponent<ConstantForce2D>() is ConstantForce2D force)
+		{
+			s.Append(" | force ").Append(force.force.ToString());
+		}
+		if (go.GetComponent<ParticleSystem>() is ParticleSystem particles)
+		{
+			s.Append(" | particles ").Append(particles.particleCount);
+		}
+		if (go.GetComponent<AudioSource>() is AudioSource audio)
+		{
+			s.Append(" | pitch ").Append(F(audio.pitch)).Append(audio.mute ? " muted" : "").Append(audio.isPlaying ? " playing" : "");
+		}
+		if (go.GetComponent<Camera>() is Camera camera)
+		{
+			s.Append(" | size ").Append(F(camera.orthographicSize));
+		}
+		return s.AppendLine().ToString();
+	}
+
 	/// <summary>
 	/// Runs one command; false for a command it does not know or an object it cannot find.
 	/// </summary>
@@ -156,20 +195,26 @@ public class Host
 				case "hold": Hold(); return true;
 				case "release": Release(); return true;
 				case "key" when w.Length > 1 && w[1] == "escape": Key(); return true;
+				case "press": PointerDown(w[1]); return true;
 				case "click": Click(w[1]); return true;
+				case "show": Console.Write(Show(w[1])); return true;
 				case "pause": Engine.SendToAll("OnApplicationPause", true); return true;
 				case "screen": Console.Write(Screen()); return true;
 				case "quit": Application.Quit(); return true;
 				case "move":
-					Transform moved = Find(w[1]).transform;
+					Transform moved = Get(w[1]).transform;
+					if (w.Length > 5)
+					{
+						moved.GetComponent<Rigidbody2D>().velocity = new Vector2(F(4), F(5));
+					}
 					moved.position = new Vector3(F(2), F(3), moved.position.z);
 					return true;
-				case "trigger": Engine.Trigger(Find(w[1]), Find(w[2])); return true;
-				case "collide": Engine.Collide(Find(w[1]), Find(w[2]), F(3)); return true;
-				case "leave": Engine.Leave(Find(w[1]), Find(w[2])); return true;
+				case "trigger": Engine.Trigger(Get(w[1]), Get(w[2])); return true;
+				case "collide": Engine.Collide(Get(w[1]), Get(w[2]), F(3)); return true;
+				case "leave": Engine.Leave(Get(w[1]), Get(w[2])); return true;
 			}
 		}
-		catch (Exception e) when (e is NullReferenceException || e is IndexOutOfRangeException || e is FormatException)
+		catch (Exception e) when (e is NullReferenceException || e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
 		{
 			Console.WriteLine("cannot run: " + line);
 			return false;
