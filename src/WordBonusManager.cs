@@ -49,8 +49,8 @@ public class WordBonusManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Puts the next letter of the word at the point, unless the word is complete or that letter
-	/// is already in play.
+	/// Puts the next letter of the word at the point, in play, wherever it stood (a letter that was
+	/// passed by comes again), unless the word is complete.
 	/// </summary>
 	public void SpawnBonusLetter (Transform __point)
 	{
@@ -58,11 +58,8 @@ public class WordBonusManager : MonoBehaviour
 		{
 			BonusLetter letter = bonusLetters[collectedLettersCount];
 
-			if (!letter.isInGame)
-			{
-				letter.tr.position = __point.position;
-				letter.isInGame = true;
-			}
+			letter.tr.position = __point.position;
+			letter.isInGame = true;
 		}
 	}
 

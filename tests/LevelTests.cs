@@ -83,6 +83,21 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ALetterMissedComesAgainAtTheNextNthSectionAndCountsThere ()
+	{
+		Host h = Running();
+		var inGame = LevelSectionManager.Instance.sectionsInGame;
+		h.Do("trigger Egg section0/Checkpoint", "trigger Egg section1/Checkpoint");
+		Vector3 third = h.Find("BonusLetter0").transform.position;
+		h.Do("trigger Egg section2/Checkpoint");
+		Assert.NotEqual(third, inGame[inGame.Count - 1].bonusLetterSpawnPoint.position);
+		Assert.Equal(inGame[inGame.Count - 1].bonusLetterSpawnPoint.position, h.Find("BonusLetter0").transform.position);
+		h.Do("trigger Car BonusLetter0");
+		Assert.Equal(1, WordBonusManager.Instance.collectedLettersCount);
+		Assert.Equal(1, Count("sound BonusLetter"));
+	}
+
+	[Fact]
 	public void BumpersPushInTurnsAndStopOutOfPlay ()
 	{
 		Host h = Running();
