@@ -96,7 +96,7 @@ public class EggExplode : MonoBehaviour
 			// above, so shards fly forward or straight up.
 			float magnitude = __velocity.magnitude;
 
-			__velocity = Random.insideUnitCircle * magnitude;
+			__velocity = Random.insideUnitCircle.normalized * magnitude;
 			__velocity.x = Mathf.Abs(__velocity.x);
 
 			// Different multipliers and fixed spins spread the four shards apart; at speed 4 they
@@ -120,7 +120,7 @@ public class EggExplode : MonoBehaviour
 			
 			float magnitude = __velocity.magnitude;
 			
-			__velocity = Random.insideUnitCircle * magnitude;
+			__velocity = Random.insideUnitCircle.normalized * magnitude;
 			__velocity.x = Mathf.Abs(__velocity.x);
 			
 			eggParts[0].velocity = __velocity * 1.5f;

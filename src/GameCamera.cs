@@ -50,12 +50,11 @@ public class GameCamera : MonoBehaviour
 	{
 		if (changeCameraOffset)
 		{
-			// The offset is eased only while its x differs from the target; a change in y or z
-			// alone is never eased.
-			if (cameraOffset.x != cameraOffsetTarget.x)
+			// The offset is eased while it differs from the target in x, y or z.
+			if (cameraOffset != cameraOffsetTarget)
 			{
 				// Within 0.1 units it snaps to the target and stops, so the easing always ends.
-				if (Mathf.Abs(cameraOffset.x - cameraOffsetTarget.x) > 0.1f)
+				if (Vector3.Distance(cameraOffset, cameraOffsetTarget) > 0.1f)
 				{
 					cameraOffset = Vector3.MoveTowards(cameraOffset, cameraOffsetTarget, changeCameraOffsetSpeed*Time.deltaTime);
 				}

@@ -33,14 +33,13 @@ public class LevelDynamicObject : MonoBehaviour
 
 		if (rb != null)
 		{
-			// Only a kinematic body is woken, so calling this twice does not zero the velocity of
-			// an object already moving.
+			// Every start is at rest, also for an object already moving.
 			if (rb.isKinematic)
 			{
 				rb.isKinematic = false;
-				rb.velocity = Vector2.zero;
-				rb.angularVelocity = 0f;
 			}
+			rb.velocity = Vector2.zero;
+			rb.angularVelocity = 0f;
 		}
 	}
 

@@ -316,7 +316,11 @@ public class LevelSectionManager : MonoBehaviour
 
 
         sectionTemp.OnGameInit(nextScoreNumber, spawnPoint);
-        sectionTemp.OnGameStart();
+        // Sections spawned at init, in the menu, start with the round in OnGameStart.
+        if (GameLogic.Instance.state == GameLogic.STATE.GameRunning)
+        {
+            sectionTemp.OnGameStart();
+        }
         sectionsInGame.Add(sectionTemp);
 
         // Counted on sections created, so the three spawned at init count toward the bonus rate.

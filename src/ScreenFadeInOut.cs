@@ -32,6 +32,8 @@ public class ScreenFadeInOut : MonoBehaviour
 		
 		imageGO.SetActive(true);
 		isFading = true;
+		// The last fade left the overlay clear, so it is made opaque at once before it fades again.
+		image.CrossFadeAlpha(1.0f, 0.0f, true);
 		image.CrossFadeAlpha(0.0f, 0.25f, false);
 		
 		// Cancelling first means a second call inside the 0.25 s window restarts the hide timer

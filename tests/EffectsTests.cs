@@ -33,13 +33,14 @@ public class EffectsTests
 	{
 		Host h = Running();
 		h.Crash();
-		h.Do("click GameOverRetry", "wait 0.5");
-		Assert.True(h.Shown("FadeImage"));
-		Assert.Equal(0f, ScreenFadeInOut.Instance.image.alpha);
+		h.Do("click GameOverRetry");
+		Assert.True(h.WaitFor(() => h.Shown("FadeImage"), 1f));
+		Assert.Equal(1f, ScreenFadeInOut.Instance.image.alpha);
 		Assert.Equal(ThemeManager.Instance.themes[ThemeManager.Instance.themeId].gameCameraBackgroundColor, ScreenFadeInOut.Instance.image.color);
 
 		h.Do("wait 0.3");
 		Assert.False(h.Shown("FadeImage"));
+		Assert.Equal(0f, ScreenFadeInOut.Instance.image.alpha);
 	}
 
 	[Fact]

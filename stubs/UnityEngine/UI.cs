@@ -11,12 +11,25 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public float alpha = 1f;
+		float fadeFrom = 1f, fadeTo = 1f, fadeStart, fadeDuration;
+		bool fadeUnscaled;
+
+		float FadeClock => fadeUnscaled ? Time.realtimeSinceStartup : Time.time;
 
 		/// <summary>
-		/// Plain: the alpha is at its target at once.
+		/// The alpha of the last cross fade: from where it stood to its target, evenly over its
+		/// duration.
 		/// </summary>
-		public void CrossFadeAlpha (float alpha, float duration, bool ignoreTimeScale) => this.alpha = alpha;
+		public float alpha => fadeDuration <= 0f ? fadeTo : fadeFrom + (fadeTo - fadeFrom) * Math.Clamp((FadeClock - fadeStart) / fadeDuration, 0f, 1f);
+
+		public void CrossFadeAlpha (float alpha, float duration, bool ignoreTimeScale)
+		{
+			fadeFrom = this.alpha;
+			fadeTo = alpha;
+			fadeDuration = duration;
+			fadeUnscaled = ignoreTimeScale;
+			fadeStart = FadeClock;
+		}
 
 		/// <summary>
 		/// The quad of this graphic's rect in its colour, after every enabled mesh effect on its
