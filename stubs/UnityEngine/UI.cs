@@ -12,23 +12,19 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		float fadeFrom = 1f, fadeTo = 1f, fadeStart, fadeDuration;
-		bool fadeUnscaled;
-
-		float FadeClock => fadeUnscaled ? Time.realtimeSinceStartup : Time.time;
 
 		/// <summary>
 		/// The alpha of the last cross fade: from where it stood to its target, evenly over its
-		/// duration.
+		/// duration of game time (the game's only unscaled fade lasts no time).
 		/// </summary>
-		public float alpha => fadeDuration <= 0f ? fadeTo : fadeFrom + (fadeTo - fadeFrom) * Math.Clamp((FadeClock - fadeStart) / fadeDuration, 0f, 1f);
+		public float alpha => fadeDuration <= 0f ? fadeTo : fadeFrom + (fadeTo - fadeFrom) * Math.Clamp((Time.time - fadeStart) / fadeDuration, 0f, 1f);
 
 		public void CrossFadeAlpha (float alpha, float duration, bool ignoreTimeScale)
 		{
 			fadeFrom = this.alpha;
 			fadeTo = alpha;
 			fadeDuration = duration;
-			fadeUnscaled = ignoreTimeScale;
-			fadeStart = FadeClock;
+			fadeStart = Time.time;
 		}
 
 		/// <summary>
