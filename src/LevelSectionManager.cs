@@ -316,11 +316,7 @@ public class LevelSectionManager : MonoBehaviour
 
 
         sectionTemp.OnGameInit(nextScoreNumber, spawnPoint);
-        // Sections spawned at init, in the menu, start with the round in OnGameStart.
-        if (GameLogic.Instance.state == GameLogic.STATE.GameRunning)
-        {
-            sectionTemp.OnGameStart();
-        }
+        sectionTemp.OnGameStart();
         sectionsInGame.Add(sectionTemp);
 
         // Counted on sections created, so the three spawned at init count toward the bonus rate.

@@ -117,12 +117,8 @@ public class LevelTests
 	[Fact]
 	public void LiftsGoUpAndDownBetweenTheirLimits ()
 	{
-		Host h = Menu();
+		Host h = Running();
 		Lift lift = h.Find(h.SectionWith(1) + "/Lift").GetComponent<Lift>();
-		h.Do("wait 1");
-		Assert.Equal(0f, lift.liftTopTR.localPosition.y);
-
-		h.Do("tap", "frames 2");
 		float min = 0f, max = 0f;
 		for (int i = 0; i < 200; i++)
 		{

@@ -200,6 +200,11 @@ public class RunTests
 		Assert.Equal("GAMES PLAYED : 1", Text("PlayCount"));
 		Assert.Equal(0f, Car.Instance.tr.position.x);
 		Assert.Equal(3, LevelSectionManager.Instance.sectionsInGame.Count);
+		for (int i = 0; i < 3; i++)
+		{
+			Assert.False(h.Shown("section" + i + "/MeshBroken"));
+			Assert.False(h.Shown("section" + i + "/MeshBombExploded"));
+		}
 	}
 
 	[Fact]
