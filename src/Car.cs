@@ -218,7 +218,7 @@ public class Car : MonoBehaviour
 		// The egg is instantiated only once and reused on every later init.
 		if (eggAttached == null) 
 		{
-			GameObject eggPrefabCreated = (GameObject)Instantiate (eggPrefab, eggSpawnPoint.position, Quaternion.identity);
+			GameObject eggPrefabCreated = Instantiate (eggPrefab, eggSpawnPoint.position, Quaternion.identity);
 			eggAttached = eggPrefabCreated.GetComponent<Egg> ();
 		}
 

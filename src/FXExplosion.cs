@@ -28,7 +28,7 @@ public class FXExplosion : MonoBehaviour
 		}
 
 		//Create
-		psCreated = (GameObject)Instantiate(psPrefab, tr.position, Quaternion.identity);
+		psCreated = Instantiate(psPrefab, tr.position, Quaternion.identity);
 	}
 
 	public void OnGameInit ()

@@ -73,7 +73,7 @@ public class LevelSectionManager : MonoBehaviour
         {
             for (int j = 0; j < prefabSectionsPoolCount; j++)
             {
-                go = Instantiate(prefabSections[i], spawnPoint, Quaternion.identity) as GameObject;
+                go = Instantiate(prefabSections[i], spawnPoint, Quaternion.identity);
                 go.transform.parent = this.transform;
                 sectionTemp = go.GetComponent<LevelSection>();
                 sectionsPool.Add(sectionTemp);
@@ -149,7 +149,7 @@ public class LevelSectionManager : MonoBehaviour
 
         if (sectionStart == null)
         {
-            GameObject go = Instantiate(prefabSectionStart, new Vector3(-2000, 2000f, 0f), Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(prefabSectionStart, new Vector3(-2000, 2000f, 0f), Quaternion.identity);
             sectionStart = go.GetComponent<LevelSection>();
         }
 
@@ -275,22 +275,22 @@ public class LevelSectionManager : MonoBehaviour
             {
                 if (debugSpawnSectionId == 6)
                 {
-                    GameObject goTemp = Instantiate(prefabSections[2], new Vector3(-2000, -2000, 0f), Quaternion.identity) as GameObject;
+                    GameObject goTemp = Instantiate(prefabSections[2], new Vector3(-2000, -2000, 0f), Quaternion.identity);
                     sectionTemp = goTemp.GetComponent<LevelSection>();
                 }
                 else if (debugSpawnSectionId == 35)
                 {
-                    GameObject goTemp = Instantiate(prefabSections[21], new Vector3(-2000, -2000, 0f), Quaternion.identity) as GameObject;
+                    GameObject goTemp = Instantiate(prefabSections[21], new Vector3(-2000, -2000, 0f), Quaternion.identity);
                     sectionTemp = goTemp.GetComponent<LevelSection>();
                 }
                 else if (debugSpawnSectionId == 27)
                 {
-                    GameObject goTemp = Instantiate(prefabSections[20], new Vector3(-2000, -2000, 0f), Quaternion.identity) as GameObject;
+                    GameObject goTemp = Instantiate(prefabSections[20], new Vector3(-2000, -2000, 0f), Quaternion.identity);
                     sectionTemp = goTemp.GetComponent<LevelSection>();
                 }
                 else if (debugSpawnSectionId == 33)
                 {
-                    GameObject goTemp = Instantiate(prefabSections[19], new Vector3(-2000, -2000, 0f), Quaternion.identity) as GameObject;
+                    GameObject goTemp = Instantiate(prefabSections[19], new Vector3(-2000, -2000, 0f), Quaternion.identity);
                     sectionTemp = goTemp.GetComponent<LevelSection>();
                 }
 
@@ -299,7 +299,7 @@ public class LevelSectionManager : MonoBehaviour
             {
                 // An ID that is not pooled falls back to a random prefab, which is not tied to the
                 // requested ID.
-                GameObject goTemp = Instantiate(prefabSections[Random.Range(0, prefabSections.Length)], new Vector3(-2000, -2000, 0f), Quaternion.identity) as GameObject;
+                GameObject goTemp = Instantiate(prefabSections[Random.Range(0, prefabSections.Length)], new Vector3(-2000, -2000, 0f), Quaternion.identity);
                 sectionTemp = goTemp.GetComponent<LevelSection>();
             }
         }
