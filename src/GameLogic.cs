@@ -38,9 +38,7 @@ public class GameLogic : MonoBehaviour {
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		Application.targetFrameRate = 60;
         QualitySettings.antiAliasing = 2;
-        {
-            gameLight.shadows = LightShadows.None;
-        }
+        gameLight.shadows = LightShadows.None;
 	}
 
 
