@@ -221,12 +221,11 @@ public class ScoreManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The full word pays 32 + 8 = 40 coins, saved at once rather than at game over.
+    /// The full word pays 40 coins, saved at once rather than at game over.
     /// </summary>
     public void OnCollectAllBonusLetters ()
     {
-        coinAvailable+=32;
-        coinAvailable+=8;
+        coinAvailable+=40;
 
         MenuLogic.Instance.panelCommonCoinTotal.text = coinAvailable.ToString();
 
